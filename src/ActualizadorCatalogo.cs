@@ -152,7 +152,7 @@ public class ActualizadorCatalogo
                 // half-written file.
                 var tmp = rutaLocalArchivo + ".tmp";
                 File.WriteAllText(tmp, contenidoActual, new UTF8Encoding(false));
-                File.Move(tmp, rutaLocalArchivo, overwrite: true);
+                File.Delete(rutaLocalArchivo); File.Move(tmp, rutaLocalArchivo);
 
                 var nuevaEntrada = entradaRemota.Clonar();
                 // Stamps an entry lacking its own date so the next run has a local date to compare
@@ -169,7 +169,7 @@ public class ActualizadorCatalogo
                 // earlier successful updates.
                 var tmpManifest = rutaManifestLocal + ".tmp";
                 File.WriteAllText(tmpManifest, local.ADocumentoJson(), new UTF8Encoding(false));
-                File.Move(tmpManifest, rutaManifestLocal, overwrite: true);
+                File.Delete(rutaManifestLocal); File.Move(tmpManifest, rutaManifestLocal);
 
                 informe.Actualizados.Add(clave);
             }

@@ -29,7 +29,7 @@ public class CatalogoRemoto
         using var respuesta = await _httpClient.SendAsync(pedido, cancelacion);
         // A non-success status throws instead of returning an error page as text.
         respuesta.EnsureSuccessStatusCode();
-        return await respuesta.Content.ReadAsStringAsync(cancelacion);
+        return await respuesta.Content.ReadAsStringAsync();
     }
 
     public async Task<ManifestCatalogo> CargarManifestAsync(string ruta)
@@ -44,7 +44,7 @@ public class CatalogoRemoto
         }
         else
         {
-            json = await File.ReadAllTextAsync(ruta);
+            json = await Task.Run(() => File.ReadAllText(ruta));
         }
 
         var manifest = JsonSerializer.Deserialize<ManifestCatalogo>(json, new JsonSerializerOptions
@@ -68,7 +68,7 @@ public class CatalogoRemoto
         }
         else
         {
-            json = await File.ReadAllTextAsync(ruta);
+            json = await Task.Run(() => File.ReadAllText(ruta));
         }
 
         var lista = JsonSerializer.Deserialize<List<Radio>>(json, new JsonSerializerOptions

@@ -128,6 +128,7 @@ namespace MeldaRen
             // 
             // Form1
             // 
+            Font = new Font("Segoe UI", 9F);
             AutoScaleDimensions = new SizeF(7F, 15F);
             AutoScaleMode = AutoScaleMode.Font;
             BackColor = Color.Black;
