@@ -33,8 +33,7 @@ internal static class Escritorio
     /// <summary>Runs the test body on the UI thread with a clean Data folder and Spanish.</summary>
     public static void EnHiloUi(Action cuerpo)
     {
-        if (Directory.Exists(CarpetaData)) Directory.Delete(CarpetaData, true);
-        IdiomaManager.CambiarIdioma("es");
+        LimpiarData();
         Exception? fallo = null;
         using var listo = new ManualResetEventSlim();
         _trabajos.Add(() =>
@@ -46,6 +45,12 @@ internal static class Escritorio
         listo.Wait();
         if (fallo is TargetInvocationException { InnerException: { } interna }) fallo = interna;
         if (fallo != null) throw new Exception(fallo.Message, fallo);
+    }
+
+    public static void LimpiarData()
+    {
+        if (Directory.Exists(CarpetaData)) Directory.Delete(CarpetaData, true);
+        IdiomaManager.CambiarIdioma("es");
     }
 
     public static void Esperar(Func<bool> condicion, string que, int segundos = 30)

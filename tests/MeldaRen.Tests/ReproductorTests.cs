@@ -9,12 +9,17 @@ public class ReproductorTests
 {
     private static string Radios(params string[] radios) => "[" + string.Join(",", radios) + "]";
 
-    /// <summary>Two stations whose urls are local tone files, in a local catalogue.</summary>
+    /// <summary>
+    /// Two stations whose urls are local tone files, in a local catalogue dated ahead of any
+    /// server's, so that the background update leaves it alone.
+    /// </summary>
     private static void DosRadiosLocales()
     {
-        CatalogoLocal(("America", "america.dat", Radios(
-            RadioJson("r1", "Primera", new Uri(Tono("uno")).AbsoluteUri),
-            RadioJson("r2", "Segunda", new Uri(Tono("dos")).AbsoluteUri))));
+        CatalogoLocal(
+            ("America", "america.dat", Radios(
+                RadioJson("r1", "Primera", new Uri(Tono("uno")).AbsoluteUri),
+                RadioJson("r2", "Segunda", new Uri(Tono("dos")).AbsoluteUri))),
+            ("Europa", "europa.dat", "[]"));
     }
 
     [Fact]
