@@ -47,6 +47,7 @@ internal static class Escritorio
         if (fallo != null) throw new Exception(fallo.Message, fallo);
     }
 
+    /// <summary>Empties Data/ beside the binaries and puts the language back to Spanish.</summary>
     public static void LimpiarData()
     {
         if (Directory.Exists(CarpetaData)) Directory.Delete(CarpetaData, true);
@@ -84,7 +85,7 @@ internal static class Escritorio
 
     public static bool EsMensaje(Form f) => f.GetType().Name == "MessageBoxForm";
 
-    /// <summary>The message box's text, with its caption text first.</summary>
+    /// <summary>The text of a message box (Mono keeps it in the form's msgbox_text).</summary>
     public static string TextoMensaje(Form f) => Campo<string>(f, "msgbox_text");
 
     /// <summary>Answers every message box with the given button and records its text.</summary>

@@ -28,7 +28,6 @@ public class ReproductorTests
         EnHiloUi(() =>
         {
             string? ayudaPlay = null;
-            var mensajes = new List<string>();
             using var temporizador = AlAbrirse(f =>
             {
                 if (f is FrmSplash splash)
@@ -37,7 +36,7 @@ public class ReproductorTests
                     Campo<Button>(splash, "btnContinuar").PerformClick();
                     return true;
                 }
-                if (EsMensaje(f)) { mensajes.Add(TextoMensaje(f)); f.DialogResult = DialogResult.OK; return true; }
+                if (EsMensaje(f)) { f.DialogResult = DialogResult.OK; return true; }
                 if (f is Form1 reproductor && Boton(reproductor, "btnPlay").Enabled && !Application.OpenForms.Cast<Form>().Any(EsMensaje))
                 {
                     ayudaPlay = Campo<ToolTip>(reproductor, "_ayuda").GetToolTip(Boton(reproductor, "btnPlay"));
