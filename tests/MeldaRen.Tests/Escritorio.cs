@@ -7,7 +7,7 @@ using LibVLCSharp.Shared;
 namespace MeldaRen.Tests;
 
 /// <summary>
-/// Test helpers: each test runs on its own UI thread whose messages it pumps, dialogs are answered
+/// Test helpers: each test runs on the one UI thread, whose messages it pumps; dialogs are answered
 /// from a timer while they are open, and Data/ beside the binaries starts empty.
 /// </summary>
 internal static class Escritorio
