@@ -11,7 +11,7 @@ base=${MELDAREN_STUB:-/tmp/meldaren-stub}
 mkdir -p "$base"
 
 if [ ! -f "$base/servidor.crt" ]; then
-  openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=MeldaRen stand-in CA" \
+  openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=MeldaRen stand-in CA $(date +%s%N)" \
     -keyout "$base/ca.key" -out "$base/ca.crt" 2>/dev/null
   openssl req -newkey rsa:2048 -nodes -subj "/CN=descargas.example" \
     -keyout "$base/servidor.key" -out "$base/servidor.csr" 2>/dev/null
