@@ -223,17 +223,17 @@ namespace MeldaRen
             {
                 "manifest_no_encontrado" => idioma switch
                 {
-                    "en" => "manifest.json was not found in Data or Data\\\\catalogo_publico.",
-                    "pt" => "Não foi encontrado manifest.json em Data nem em Data\\\\catalogo_publico.",
-                    "fr" => "manifest.json est introuvable dans Data ou Data\\\\catalogo_publico.",
-                    "de" => "manifest.json wurde weder in Data noch in Data\\\\catalogo_publico gefunden.",
-                    "ru" => "Файл manifest.json не найден в Data или Data\\\\catalogo_publico.",
-                    "zh" => "在 Data 或 Data\\\\catalogo_publico 中找不到 manifest.json。",
-                    "ja" => "Data または Data\\\\catalogo_publico に manifest.json が見つかりません。",
-                    "hi" => "Data या Data\\\\catalogo_publico में manifest.json नहीं मिला।",
-                    "bn" => "Data বা Data\\\\catalogo_publico-তে manifest.json পাওয়া যায়নি।",
-                    "tr" => "Data veya Data\\\\catalogo_publico içinde manifest.json bulunamadı。",
-                    _ => "No se encontró manifest.json en Data ni en Data\\\\catalogo_publico."
+                    "en" => "manifest.json was not found in Data or Data\\catalogo_publico.",
+                    "pt" => "Não foi encontrado manifest.json em Data nem em Data\\catalogo_publico.",
+                    "fr" => "manifest.json est introuvable dans Data ou Data\\catalogo_publico.",
+                    "de" => "manifest.json wurde weder in Data noch in Data\\catalogo_publico gefunden.",
+                    "ru" => "Файл manifest.json не найден в Data или Data\\catalogo_publico.",
+                    "zh" => "在 Data 或 Data\\catalogo_publico 中找不到 manifest.json。",
+                    "ja" => "Data または Data\\catalogo_publico に manifest.json が見つかりません。",
+                    "hi" => "Data या Data\\catalogo_publico में manifest.json नहीं मिला।",
+                    "bn" => "Data বা Data\\catalogo_publico-তে manifest.json পাওয়া যায়নি।",
+                    "tr" => "Data veya Data\\catalogo_publico içinde manifest.json bulunamadı。",
+                    _ => "No se encontró manifest.json en Data ni en Data\\catalogo_publico."
                 },
 
                 "manifest_sin_archivos" => idioma switch
@@ -695,6 +695,7 @@ namespace MeldaRen
             }
 
             _ventanaRadios.Show();
+            MoverListaConReproductor();
             _ventanaRadios.BringToFront();
             btnLista.Text = "☷ Radios";
         }
@@ -718,8 +719,7 @@ namespace MeldaRen
         }
 
         /// <summary>
-        /// A hidden list is not moved, but btnLista_Click does not reposition it when it is shown
-        /// again either.
+        /// A hidden list is not moved; btnLista_Click repositions it when it is shown again.
         /// </summary>
         private void MoverListaConReproductor()
         {
