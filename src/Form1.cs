@@ -35,7 +35,6 @@ namespace MeldaRen
             // overrides, and after the configuration has been loaded.
             AplicarTema(_configuracion.Tema == "Oscuro");
 
-            var libVlcStopwatch = System.Diagnostics.Stopwatch.StartNew();
             Core.Initialize();
             _libVLC = new LibVLC();
             _mediaPlayer = new MediaPlayer(_libVLC);
@@ -86,7 +85,6 @@ namespace MeldaRen
 
         private async void Form1_Shown(object? sender, EventArgs e)
         {
-            System.Diagnostics.Stopwatch.StartNew();
             // The handler unsubscribes itself so the catalogue load runs only once, even if Shown
             // fires again.
             Shown -= Form1_Shown;
@@ -604,7 +602,7 @@ namespace MeldaRen
         {
             // While playing, the button pauses instead of stopping. Any other state restarts the
             // current station from a new Media.
-            if (_mediaPlayer!.IsPlaying == true)
+            if (_mediaPlayer!.IsPlaying)
             {
                 _mediaPlayer!.Pause();
                 btnPlay.Text = "▶";
