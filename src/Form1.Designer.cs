@@ -54,7 +54,7 @@ namespace MeldaRen
             btnPlay.TabIndex = 0;
             btnPlay.Text = "▶";
             btnPlay.UseVisualStyleBackColor = false;
-            btnPlay.Click += btnPlay_Click_1;
+            btnPlay.Click += btnPlay_Click;
             // 
             // btnStop
             // 

@@ -598,7 +598,7 @@ namespace MeldaRen
                 _btnCerrar.ForeColor = texto;
         }
 
-        private void btnPlay_Click_1(object? sender, EventArgs e)
+        private void btnPlay_Click(object? sender, EventArgs e)
         {
             // While playing, the button pauses instead of stopping. Any other state restarts the
             // current station from a new Media.
