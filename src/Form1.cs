@@ -405,10 +405,10 @@ namespace MeldaRen
 
             // FormD splits accented letters into a base letter plus combining marks, and the loop
             // drops those marks. For example, "Canción " becomes "cancion".
-            string texto2 = texto.Normalize(NormalizationForm.FormD);
+            string descompuesto = texto.Normalize(NormalizationForm.FormD);
             var resultado = new StringBuilder();
 
-            foreach (char letra in texto2)
+            foreach (char letra in descompuesto)
             {
                 UnicodeCategory categoria = CharUnicodeInfo.GetUnicodeCategory(letra);
 
@@ -418,8 +418,7 @@ namespace MeldaRen
                 }
             }
 
-            var finalModo = resultado.ToString().Normalize(NormalizationForm.FormC).Trim();
-            return finalModo.ToLowerInvariant();
+            return resultado.ToString().Normalize(NormalizationForm.FormC).Trim().ToLowerInvariant();
         }
 
         private void CargarConfiguracion()
