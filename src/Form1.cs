@@ -304,7 +304,7 @@ namespace MeldaRen
             string carpetaData = Path.Combine(AppContext.BaseDirectory, "Data");
             string rutaManifest = Path.Combine(carpetaData, "manifest.json");
 
-            // Data\\manifest.json is preferred. The catalogo_publico subfolder is only a fallback.
+            // Data\manifest.json is preferred. The catalogo_publico subfolder is only a fallback.
             if (!File.Exists(rutaManifest))
             {
                 rutaManifest = Path.Combine(carpetaData, "catalogo_publico", "manifest.json");
@@ -323,7 +323,7 @@ namespace MeldaRen
             }
 
             // Catalogue files are resolved relative to whichever manifest was found, which may be
-            // Data or Data\\catalogo_publico.
+            // Data or Data\catalogo_publico.
             string carpetaManifest = Path.GetDirectoryName(rutaManifest) ?? carpetaData;
 
             var radiosCargadas = new List<Radio>();
@@ -335,7 +335,7 @@ namespace MeldaRen
                 string nombreArchivo = archivo.Archivo ?? "";
 
                 // This rejects any name that carries a directory part, so an entry like
-                // "..\\x.dat" or "sub\\x.dat" cannot make Path.Combine read outside the manifest's
+                // "..\x.dat" or "sub\x.dat" cannot make Path.Combine read outside the manifest's
                 // folder.
                 if (string.IsNullOrWhiteSpace(nombreArchivo) ||
                     nombreArchivo != Path.GetFileName(nombreArchivo))
